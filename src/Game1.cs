@@ -31,7 +31,7 @@ namespace xgame04
         /// True once a hand has been played this round. While set, X, Y and B are ignored until A
         /// clears it, so holding a button never replays the round.
         /// </summary>
-        bool flg = false;
+        bool handPlayed = false;
 
         public Game1()
         {
@@ -84,9 +84,9 @@ namespace xgame04
                 pad = GamePad.GetState(0);
                 // The else-chain gives X priority over Y, B and A when several are held in the
                 // same frame.
-                if (pad.Buttons.X == ButtonState.Pressed && !flg)
+                if (pad.Buttons.X == ButtonState.Pressed && !handPlayed)
                 {
-                    flg = true;
+                    handPlayed = true;
                     this.computerHandTexture = this.showHand();
                     // ContentManager caches by asset name, so this returns the same instance as
                     // stoneTexture. judge relies on that for its reference comparisons.
@@ -99,9 +99,9 @@ namespace xgame04
                 {
                     // Y
                     pad = GamePad.GetState(0);
-                    if (pad.Buttons.Y == ButtonState.Pressed && !flg)
+                    if (pad.Buttons.Y == ButtonState.Pressed && !handPlayed)
                     {
-                        flg = true;
+                        handPlayed = true;
                         this.computerHandTexture = this.showHand();
                         this.playerHandTexture = this.Content.Load<Texture2D>("scissors");
                         this.messageTexture = this.judge(this.playerHandTexture, this.computerHandTexture);
@@ -110,9 +110,9 @@ namespace xgame04
                     {
                         // B
                         pad = GamePad.GetState(0);
-                        if (pad.Buttons.B == ButtonState.Pressed && !flg)
+                        if (pad.Buttons.B == ButtonState.Pressed && !handPlayed)
                         {
-                            flg = true;
+                            handPlayed = true;
                             this.computerHandTexture = this.showHand();
                             this.playerHandTexture = this.Content.Load<Texture2D>("paper");
                             this.messageTexture = this.judge(this.playerHandTexture, this.computerHandTexture);
@@ -123,9 +123,9 @@ namespace xgame04
                             pad = GamePad.GetState(0);
                             // A only acts after a round has been played. Before that, pressing it
                             // does nothing.
-                            if (pad.Buttons.A == ButtonState.Pressed && flg)
+                            if (pad.Buttons.A == ButtonState.Pressed && handPlayed)
                             {
-                                flg = false;
+                                handPlayed = false;
                                 // Resets the board to the initial look from LoadContent, including
                                 // the cached "message1".
                                 this.computerHandTexture = this.Content.Load<Texture2D>("stone");
