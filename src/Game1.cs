@@ -169,8 +169,7 @@ namespace xgame04
         /// </summary>
         private Texture2D showHand()
         {
-            Random ran = new Random();
-            int num = ran.Next(3);
+            int num = new Random().Next(3);
             if (num == 0)
             {
                 return this.stoneTexture;
